@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class CSIdu
+    {
+        public string Idu { get; set; }
+    }
+}

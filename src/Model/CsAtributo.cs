@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class CsAtributo
+    {
+        public string Nombre { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class CsAviso_server
+    {
+        public int Count { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class CsConfigList
+    {
+        public string Usuarios { get; set; }
+    }
+}

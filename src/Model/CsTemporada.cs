@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class CsTemporada
+    {
+        public string Id { get; set; }
+        public string Nombre { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class CsValidatedTPV
+    {
+        public CSIdu Result { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Communications;
+using Xunit;
+
+public class LocalTests
+{
+    [Fact]
+    public void MyPolicyAcceptsOnlyProblemCodeZero()
+    {
+        var policy = new MyPolicy();
+        Assert.True(policy.CheckValidationResult(null, null, null, 0));
+        Assert.False(policy.CheckValidationResult(null, null, null, -2146762487));
+    }
+
+    [Fact]
+    public void PostAndGetToAClosedPortThrowErrorUrl()
+    {
+        var client = new CsCommunications();
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/x";
+        listener.Stop();
+        Assert.StartsWith("Error Url: ", Assert.Throws<Exception>(() => client.ProcessUrl_Post(url, "idu=1")).Message);
+        Assert.StartsWith("Error Url: ", Assert.Throws<Exception>(() => client.ProcessUrl_Get(url, "idu=1")).Message);
+    }
+}
