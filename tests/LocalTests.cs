@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Net.NetworkInformation;
 using Communications;
 using Xunit;
 
@@ -22,5 +24,14 @@ public class LocalTests
         listener.Stop();
         Assert.StartsWith("Error Url: ", Assert.Throws<Exception>(() => client.ProcessUrl_Post(url, "idu=1")).Message);
         Assert.StartsWith("Error Url: ", Assert.Throws<Exception>(() => client.ProcessUrl_Get(url, "idu=1")).Message);
+    }
+
+    [Fact]
+    public void GetMacAddressIsTheFirstAdapterUpWithAnAddress()
+    {
+        NetworkInterface first = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n =>
+            n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.OperationalStatus == OperationalStatus.Up
+            && n.GetIPProperties().UnicastAddresses.Count > 0);
+        Assert.Equal(first == null ? "" : first.GetPhysicalAddress().ToString(), new CsCommunications().GetMacAddress());
     }
 }
