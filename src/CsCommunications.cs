@@ -36,10 +36,9 @@ namespace Communications
             {
                 
                 string url = _url + "service/loginUsername";//login
-                // Credentials are appended without URL encoding, so a user name or password
-                // containing '&', '=' or '+' changes the form fields the server receives. The uid
-                // is the MAC address with colons removed.
-                string postData = "username=" + _user + "&password=" + _password + "&uid=" + GetMacAddress() + "&idu=" + AppIdu;
+                // Credentials are URL-encoded, so '&', '=' or '+' in them reach the server as
+                // written. The uid is the MAC address with colons removed.
+                string postData = "username=" + Uri.EscapeDataString(_user) + "&password=" + Uri.EscapeDataString(_password) + "&uid=" + GetMacAddress() + "&idu=" + AppIdu;
 
                 string responseFromServer;
                 responseFromServer = ProcessUrl_Post(url, postData);

@@ -18,10 +18,7 @@ public class LocalTests
     public void PostAndGetToAClosedPortThrowErrorUrl()
     {
         var client = new CsCommunications();
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/x";
-        listener.Stop();
+        string url = ServerTests.FreeUrl() + "x";
         Assert.StartsWith("Error Url: ", Assert.Throws<Exception>(() => client.ProcessUrl_Post(url, "idu=1")).Message);
         Assert.StartsWith("Error Url: ", Assert.Throws<Exception>(() => client.ProcessUrl_Get(url, "idu=1")).Message);
     }
