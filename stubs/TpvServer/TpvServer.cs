@@ -36,7 +36,11 @@ public class TpvServer
             },
             ["tpv/campanya"] = f => data["campanyas"],
             ["tpv/temporada"] = f => data["temporadas"],
-            ["tpv/marca"] = f => new JArray(data["marcas"].Where(m => Filter("productos", f).Any(p => (string)p["Marca_id"] == (string)m["Id"]))),
+            ["tpv/marca"] = f =>
+            {
+                List<string> marcas = Filter("productos", f).Select(p => (string)p["Marca_id"]).ToList();
+                return new JArray(data["marcas"].Where(m => marcas.Contains((string)m["Id"])));
+            },
             ["tpv/atributo"] = Atributos,
             ["tpv/producto"] = Productos,
             ["tpv/countProductosPendientesRetirar"] = f => new JObject { ["Count"] = data["productos"].Count(p => (bool)p["Pendiente_retirar"]) },
