@@ -395,8 +395,8 @@ namespace Communications
             }
             // Encoding.Default is the machine's ANSI code page; a byte order mark, if present,
             // overrides it.
-            StreamReader r = new StreamReader(_file, Encoding.Default, true);
-            responseFromServer = r.ReadToEnd();
+            using (StreamReader r = new StreamReader(_file, Encoding.Default, true))
+                responseFromServer = r.ReadToEnd();
             return responseFromServer;
         }
 
@@ -411,9 +411,11 @@ namespace Communications
                 myRequest = (HttpWebRequest)HttpWebRequest.Create(sURL);
                 myRequest.Method = "GET";
                 myResponse = (HttpWebResponse)myRequest.GetResponse();
-                // GDI+ requires the source stream to stay open for the Bitmap's lifetime, and the
-                // response is closed right after.
-                bmpReturnval = new Bitmap(myResponse.GetResponseStream());
+                // GDI+ requires the source stream to stay open for the Bitmap's lifetime, so the
+                // image is copied into a memory stream that outlives the response.
+                MemoryStream imageStream = new MemoryStream();
+                myResponse.GetResponseStream().CopyTo(imageStream);
+                bmpReturnval = new Bitmap(imageStream);
                 myResponse.Close();
                 return bmpReturnval;
             }
@@ -607,6 +609,8 @@ namespace Communications
                     // Every management object is disposed, including those after the first match.
                     mo.Dispose();
                 }
+                moc.Dispose();
+                mc.Dispose();
 
                 // For example, "00:1A:2B:3C:4D:5E" becomes "001A2B3C4D5E".
                 MACAddress = MACAddress.Replace(":", "");
