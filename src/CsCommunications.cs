@@ -94,8 +94,8 @@ namespace Communications
 
                     // Deserialized without the settings, so the default Reuse creation handling
                     // applies here.
-                    List<CsUsuario> lCampanya = JsonConvert.DeserializeObject<List<CsUsuario>>(v.Usuarios);
-                    return lCampanya;
+                    List<CsUsuario> lUsuario = JsonConvert.DeserializeObject<List<CsUsuario>>(v.Usuarios);
+                    return lUsuario;
                 }
                 else
                 {
@@ -162,8 +162,8 @@ namespace Communications
                 CsErrorReturn err = JsonConvert.DeserializeObject<CsErrorReturn>(cleanedJson, settings);
                 if (err.Error == null)
                 {
-                    List<CsTemporada> lCampanya = JsonConvert.DeserializeObject<List<CsTemporada>>(err.Result.ToString(), settings);
-                    return lCampanya;
+                    List<CsTemporada> lTemporada = JsonConvert.DeserializeObject<List<CsTemporada>>(err.Result.ToString(), settings);
+                    return lTemporada;
                 }
                 else
                 {
@@ -203,8 +203,8 @@ namespace Communications
                 CsErrorReturn err = JsonConvert.DeserializeObject<CsErrorReturn>(cleanedJson, settings);
                 if (err.Error == null)
                 {
-                    List<CsAtributo> lCampanya = JsonConvert.DeserializeObject<List<CsAtributo>>(err.Result.ToString(), settings);
-                    return lCampanya;
+                    List<CsAtributo> lAtributo = JsonConvert.DeserializeObject<List<CsAtributo>>(err.Result.ToString(), settings);
+                    return lAtributo;
                 }
                 else
                 {
@@ -263,8 +263,8 @@ namespace Communications
                 CsErrorReturn err = JsonConvert.DeserializeObject<CsErrorReturn>(cleanedJson, settings);
                 if (err.Error == null)
                 {
-                    List<CsProductoServer> lCampanya = JsonConvert.DeserializeObject<List<CsProductoServer>>(err.Result.ToString(), settings);
-                    return lCampanya;
+                    List<CsProductoServer> lProducto = JsonConvert.DeserializeObject<List<CsProductoServer>>(err.Result.ToString(), settings);
+                    return lProducto;
                 }
                 else
                 {
@@ -299,8 +299,8 @@ namespace Communications
                 CsErrorReturn err = JsonConvert.DeserializeObject<CsErrorReturn>(cleanedJson, settings);
                 if (err.Error == null)
                 {
-                    List<CsMarca> lCampanya = JsonConvert.DeserializeObject<List<CsMarca>>(err.Result.ToString(), settings);
-                    return lCampanya;
+                    List<CsMarca> lMarca = JsonConvert.DeserializeObject<List<CsMarca>>(err.Result.ToString(), settings);
+                    return lMarca;
                 }
                 else
                 {
@@ -683,7 +683,7 @@ namespace Communications
                 {
                     // Result must be a JSON string literal. err.Result.ToString() keeps its
                     // quotes, so this deserialization strips them.
-                    return JsonConvert.DeserializeObject<string>(err.Result.ToString(), settings); ;
+                    return JsonConvert.DeserializeObject<string>(err.Result.ToString(), settings);
                 }
                 else
                 {
