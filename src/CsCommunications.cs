@@ -529,7 +529,6 @@ namespace Communications
         public string ProcessUrl_Get(string _url, string _post, string _contentType)
         {
             WebRequest myRequest = null;
-            StreamWriter myWriter = null;
             WebResponse response = null;
             System.IO.Stream objStream = null;
             System.IO.StreamReader objReader = null;
@@ -568,12 +567,6 @@ namespace Communications
             }
             finally
             {
-                // No writer is ever assigned in this method, so this branch never runs.
-                if (myWriter != null)
-                {
-                    myWriter.Close();
-                    myWriter.Dispose();
-                }
                 if (response != null)
                     response.Close();
                 if (objStream != null)
